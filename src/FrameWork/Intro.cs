@@ -1,7 +1,6 @@
 using System.Xml.Schema;
 using UnityEngine;
 using DG.Tweening;
-using UnityEngine.Android;
 
 
     public class Intro : MonoBehaviour
