@@ -14,6 +14,7 @@ public static class Host
 
     public static void Main(string[] args)
     {
+        SystemInfo.supportsGyroscope = true;
         Start(args[0]);
         foreach (string step in args.Skip(1))
             Step(step);
@@ -27,7 +28,6 @@ public static class Host
             SceneManager.buildSettings.Add(("Wallpaper", Build<SetTexture>));
             SceneManager.buildSettings.Add(("Preview", Build<SetPreview>));
         }
-        SystemInfo.supportsGyroscope = true;
         SceneManager.LoadScene(scene);
         RunSecond();
     }
