@@ -9,6 +9,10 @@ using Xunit;
 // Each test starts on a fresh device, with the console captured and a folder of its own.
 public abstract class HostTest : IDisposable
 {
+    protected const string Data = "{\"top\":{\"gain\":0.5,\"weak\":\"0.25\",\"posx\":1,\"posy\":2,\"speed\":\"0.3\",\"rotate\":4,\"script\":\"ScreenEffect/Add\"},"
+        + "\"middle\":{\"gain\":\"0.1\",\"weak\":0,\"posx\":0,\"posy\":0,\"speed\":-0.2,\"rotate\":2,\"script\":\"ScreenEffect/Mul\"},"
+        + "\"back\":{\"gain\":0,\"weak\":0.5,\"posx\":0,\"posy\":3,\"speed\":-0.8,\"rotate\":0,\"script\":\"ScreenEffect/NormalMod\"}}";
+    protected const string Loaded = "0.5 0.25 1 2 0.3 4 ScreenEffect/Add 0.1 0 0 0 -0.2 2 ScreenEffect/Mul 0 0.5 0 3 -0.8 0 ScreenEffect/NormalMod";
     protected readonly StringWriter console = new StringWriter();
     readonly string root = Directory.CreateTempSubdirectory("wallpaper").FullName;
 
@@ -47,6 +51,8 @@ public abstract class HostTest : IDisposable
         MoveSpeed move = Get<MoveSpeed>(layer);
         return $"{shading.gain} {shading.WeakFactor} {shading.screenPos.x} {shading.screenPos.y} {move.speed} {move.rotationSpeed} {Get<Renderer>(layer).material.shader.name}";
     }
+
+    protected static string AllValues() => Values("Top") + " " + Values("Middle") + " " + Values("Bottom");
 
     protected static void Near(float expected, float actual) => Assert.Equal(expected, actual, 0.01f);
 }

@@ -7,14 +7,9 @@ using Xunit;
 
 public class PreviewTests : HostTest
 {
-    const string Data = "{\"top\":{\"gain\":0.5,\"weak\":\"0.25\",\"posx\":1,\"posy\":2,\"speed\":\"0.3\",\"rotate\":4,\"script\":\"ScreenEffect/Add\"},"
-        + "\"middle\":{\"gain\":\"0.1\",\"weak\":0,\"posx\":0,\"posy\":0,\"speed\":-0.2,\"rotate\":2,\"script\":\"ScreenEffect/Mul\"},"
-        + "\"back\":{\"gain\":0,\"weak\":0.5,\"posx\":0,\"posy\":3,\"speed\":-0.8,\"rotate\":0,\"script\":\"ScreenEffect/NormalMod\"}}";
     const string Zeros = "0 0 0 0 0 0 ScreenEffect/NormalMod";
     static readonly string[] layers = { "Top", "Middle", "Back" };
     static readonly string[] values = { "Gain", "Weak", "Posx", "Posy", "Speed", "Rotate", "Shader" };
-
-    static string AllValues() => Values("Top") + " " + Values("Middle") + " " + Values("Bottom");
 
     [Fact]
     public void LoadsPicturesAndVideoWithoutDataOrApp()
@@ -46,7 +41,7 @@ public class PreviewTests : HostTest
         string path = Folder("paper", Data);
         Host.Start("Preview");
         Host.Step("SetJsonToPaper " + path + "/data.json");
-        Assert.Equal("0.5 0.25 1 2 0.3 4 ScreenEffect/Add 0.1 0 0 0 -0.2 2 ScreenEffect/Mul 0 0.5 0 3 -0.8 0 ScreenEffect/NormalMod", AllValues());
+        Assert.Equal(Loaded, AllValues());
         File.WriteAllText(path + "/data.json", Data.Replace("\"posy\":3,", ""));
         Host.Step("SetJsonToPaper " + path + "/data.json");
         Assert.Equal(Zeros + " " + Zeros + " " + Zeros, AllValues());

@@ -6,17 +6,12 @@ using Xunit;
 
 public class WallpaperTests : HostTest
 {
-    const string Data = "{\"top\":{\"gain\":0.5,\"weak\":\"0.25\",\"posx\":1,\"posy\":2,\"speed\":\"0.3\",\"rotate\":4,\"script\":\"ScreenEffect/Add\"},"
-        + "\"middle\":{\"gain\":\"0.1\",\"speed\":-0.2,\"rotate\":2,\"script\":\"ScreenEffect/Mul\"},"
-        + "\"back\":{\"gain\":0,\"weak\":0.5,\"posx\":0,\"posy\":3,\"speed\":-0.8,\"rotate\":0,\"script\":\"ScreenEffect/NormalMod\"}}";
-    const string Defaults = "0.03 0 0 0 0.2 2 ScreenEffect/NormalMod|0.03 0 0 0 -0.2 2 ScreenEffect/NormalMod|0 0 0 0 -0.8 0 ScreenEffect/NormalMod";
-
-    static string AllValues() => Values("Top") + "|" + Values("Middle") + "|" + Values("Bottom");
+    const string Defaults = "0.03 0 0 0 0.2 2 ScreenEffect/NormalMod 0.03 0 0 0 -0.2 2 ScreenEffect/NormalMod 0 0 0 0 -0.8 0 ScreenEffect/NormalMod";
 
     [Fact]
     public void LoadsPicturesSidesAndSettings()
     {
-        string path = Folder("paper", Data, "top.png", "top.jpg", "middle.jpg", "back.jpg", "on.jpg", "down.jpg", "left.jpg", "right.jpg");
+        string path = Folder("paper", Data.Replace("\"weak\":0,\"posx\":0,\"posy\":0,", ""), "top.png", "top.jpg", "middle.jpg", "back.jpg", "on.jpg", "down.jpg", "left.jpg", "right.jpg");
         Host.Start("Wallpaper");
         Host.Step("LoadLocalResource " + path);
         Assert.Equal("top.png", Texture("Top"));
@@ -24,9 +19,7 @@ public class WallpaperTests : HostTest
         Assert.Equal("back.jpg", Texture("Bottom"));
         Assert.True(Get<Renderer>("Bottom/left").enabled);
         Assert.Equal("left.jpg", Texture("Bottom/left"));
-        Assert.Equal("0.5 0.25 1 2 0.3 4 ScreenEffect/Add", Values("Top"));
-        Assert.Equal("0.1 0 0 0 -0.2 2 ScreenEffect/Mul", Values("Middle"));
-        Assert.Equal("0 0.5 0 3 -0.8 0 ScreenEffect/NormalMod", Values("Bottom"));
+        Assert.Equal(Loaded, AllValues());
         Assert.Equal(path, PlayerPrefs.GetString("wallpaperName"));
         Assert.Contains("Android: com.unity3d.player.U3dPlayer.getUnityMessage", console.ToString());
     }
