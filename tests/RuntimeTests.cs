@@ -22,6 +22,12 @@ public class RuntimeTests : HostTest
         Assert.Equal(new Vector3(5, 2.5f, 0), GameObject.Find("Setting").transform.localEulerAngles);
         Host.Step("gyro -0.5 0.3 0");
         Assert.Equal(new Vector3(355, 357.5f, 0), GameObject.Find("Setting").transform.localEulerAngles);
+        Get<gyroscope>("Setting").rotateRange = 30;
+        Host.Step("gyro -0.2 0.4 0");
+        Near(335, GameObject.Find("Setting").transform.localEulerAngles.x);
+        Near(347.5f, GameObject.Find("Setting").transform.localEulerAngles.y);
+        Host.Step("gyro -0.2 0.4 0");
+        Assert.Equal(new Vector3(330, 345, 0), GameObject.Find("Setting").transform.localEulerAngles);
     }
 
     [Fact]

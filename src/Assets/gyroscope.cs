@@ -37,14 +37,14 @@ public class gyroscope : MonoBehaviour{
         if (Math.Sqrt(CameraInfo.x * CameraInfo.x + CameraInfo.y * CameraInfo.y) > 0.001f){
             Vector3 cameraNowAngle = new Vector3(target.x + CameraInfo.x, target.y + CameraInfo.y, 0);
 
-            if (cameraNowAngle.x > rotateRange && cameraNowAngle.x < 350)
+            if (cameraNowAngle.x > rotateRange && cameraNowAngle.x < 180)
                 cameraNowAngle.x = rotateRange;
-            if (cameraNowAngle.x < 360 - rotateRange && cameraNowAngle.x > 350)//判断是否转移幅度过大
+            if (cameraNowAngle.x < 360 - rotateRange && cameraNowAngle.x >= 180)//判断是否转移幅度过大
                 cameraNowAngle.x = 360 - rotateRange;
 
-            if (cameraNowAngle.y > 0.5f * rotateRange && cameraNowAngle.y < 350)
+            if (cameraNowAngle.y > 0.5f * rotateRange && cameraNowAngle.y < 180)
                 cameraNowAngle.y = 0.5f * rotateRange;
-            if (cameraNowAngle.y < 360 - 0.5f * rotateRange && cameraNowAngle.y > 350)//判断是否转移幅度过大
+            if (cameraNowAngle.y < 360 - 0.5f * rotateRange && cameraNowAngle.y >= 180)//判断是否转移幅度过大
                 cameraNowAngle.y = 360 - 0.5f * rotateRange;
 
             transform.localEulerAngles = cameraNowAngle;
