@@ -10,8 +10,8 @@ using UnityEngine.Video;
 
 public class SetTexture : MonoBehaviour
 {
-    static string eum = "/storage/emulated/0/Android/data/com.unity.mynativeapp/files/PaperResource";
-    static string path = "file://" + eum;
+    static string paperResourcePath = "/storage/emulated/0/Android/data/com.unity.mynativeapp/files/PaperResource";
+    static string path = "file://" + paperResourcePath;
 
     int numb;
     string[] menu = null;
@@ -278,7 +278,7 @@ public class SetTexture : MonoBehaviour
     {
         try
         {
-            ReadJosnSetting(filepath);
+            ReadJsonSetting(filepath);
         }
         catch (Exception e)
         {
@@ -313,7 +313,7 @@ public class SetTexture : MonoBehaviour
         }
     }
 
-    void ReadJosnSetting(string filepath)
+    void ReadJsonSetting(string filepath)
     {
         JsonData jsonData = ReadJsonData(filepath);
 
@@ -419,7 +419,7 @@ public class SetTexture : MonoBehaviour
         };
         string str = test.ToJson();
         string json_str = ParseJsonData(str);
-        CreatJsonFile(json_str, filepath + "/data.json");
+        CreateJsonFile(json_str, filepath + "/data.json");
     }
 
     /// <summary>
@@ -427,7 +427,7 @@ public class SetTexture : MonoBehaviour
     /// </summary>
     /// <param name="jsonStr">数据</param>
     /// <param name="filepath">存储的路径</param>
-    void CreatJsonFile(string jsonStr, string filepath)
+    void CreateJsonFile(string jsonStr, string filepath)
     {
         StreamWriter sw;
         FileInfo file = new FileInfo(filepath);

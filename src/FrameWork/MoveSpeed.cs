@@ -28,9 +28,9 @@ public class MoveSpeed : MonoBehaviour {
 
     private void FixedUpdate()
     {
-        SpeedContral();
+        SpeedControl();
     }
-    void SpeedContral()
+    void SpeedControl()
     {
 
                   settingRotation = cameraSetting.transform.localEulerAngles;

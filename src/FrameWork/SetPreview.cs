@@ -393,7 +393,7 @@ public class SetPreview : MonoBehaviour
     {
         try
         {
-            ReadJosnSetting(filepath);
+            ReadJsonSetting(filepath);
         }
         catch (Exception)
         {
@@ -441,7 +441,7 @@ public class SetPreview : MonoBehaviour
         }
     }
     
-    void ReadJosnSetting(string filepath)
+    void ReadJsonSetting(string filepath)
     {
         JsonData data = ReadJsonData(filepath);
 
@@ -562,18 +562,18 @@ public class SetPreview : MonoBehaviour
             ["back"] = ia[2]
         };
 
-        //转化Josn
+        //转化Json
         string jsonStr = str.ToJson(); 
         
         //写入Json
         string result = ParseJsonData(jsonStr);
-        CreatJsonFile(result, filepath + "/data.json");
+        CreateJsonFile(result, filepath + "/data.json");
 
         
         PlayerPrefs.SetString("wallpaperName", filepath);
     }
 
-    void CreatJsonFile(string jsonStr, string filepath)
+    void CreateJsonFile(string jsonStr, string filepath)
     {
         StringBuilder str = new StringBuilder();
         StreamWriter sw;
