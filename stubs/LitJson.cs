@@ -19,10 +19,6 @@ namespace LitJson
             set => (members ??= new Dictionary<string, JsonData>())[name] = value;
         }
 
-        public JsonData this[int index] => items[index];
-
-        public void Add(JsonData item) => (items ??= new List<JsonData>()).Add(item);
-
         public static implicit operator JsonData(string value) => new JsonData { text = value, isString = true };
 
         public override string ToString() => text;

@@ -405,17 +405,11 @@ public class SetTexture : MonoBehaviour
         top["script"] = go1.GetComponent<Renderer>().material.shader.name;
 
 
-        JsonData jsonData = new JsonData();
-        jsonData.Add(top);
-        jsonData.Add(middle);
-        jsonData.Add(back);
-
-
         var test = new JsonData
         {
-            ["top"] = jsonData[0],
-            ["middle"] = jsonData[1],
-            ["back"] = jsonData[2],
+            ["top"] = top,
+            ["middle"] = middle,
+            ["back"] = back,
         };
         string str = test.ToJson();
         string json_str = ParseJsonData(str);

@@ -218,37 +218,31 @@ public class SetPreview : MonoBehaviour
 
     void SetBackGain(string setGain)
     {
-        float g =float.Parse(setGain);
-        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().gain = g;
+        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().gain = float.Parse(setGain);
     }
 
     void SetBackWeak(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().WeakFactor = g;
+        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(setGain);
     }
 
     void SetBackSpeed(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Bottom").GetComponent<MoveSpeed>().speed = g;
+        GameObject.Find("Bottom").GetComponent<MoveSpeed>().speed = float.Parse(setGain);
     }
 
     void SetBackRotate(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Bottom").GetComponent<MoveSpeed>().rotationSpeed = g;
+        GameObject.Find("Bottom").GetComponent<MoveSpeed>().rotationSpeed = float.Parse(setGain);
     }
     void SetBackPosx(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().screenPos.x = g;
+        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(setGain);
     }
 
     void SetBackPosy(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().screenPos.y = g;
+        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(setGain);
     }
 
     void SetBackShader(string setGain)
@@ -261,37 +255,31 @@ public class SetPreview : MonoBehaviour
 
     void SetMiddleGain(string setGain)
     {
-        float g =float.Parse(setGain);
-        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().gain = g;
+        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().gain = float.Parse(setGain);
     }
 
     void SetMiddleWeak(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().WeakFactor = g;
+        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(setGain);
     }
 
     void SetMiddleSpeed(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Middle").GetComponent<MoveSpeed>().speed = g;
+        GameObject.Find("Middle").GetComponent<MoveSpeed>().speed = float.Parse(setGain);
     }
 
     void SetMiddleRotate(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Middle").GetComponent<MoveSpeed>().rotationSpeed = g;
+        GameObject.Find("Middle").GetComponent<MoveSpeed>().rotationSpeed = float.Parse(setGain);
     }
     void SetMiddlePosx(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().screenPos.x = g;
+        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(setGain);
     }
 
     void SetMiddlePosy(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().screenPos.y = g;
+        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(setGain);
     }
 
     void SetMiddleShader(string setGain)
@@ -302,37 +290,31 @@ public class SetPreview : MonoBehaviour
 
     void SetTopGain(string setGain)
     {
-        float g =float.Parse(setGain);
-        GameObject.Find("Top").GetComponent<NewBehaviourScript>().gain = g;
+        GameObject.Find("Top").GetComponent<NewBehaviourScript>().gain = float.Parse(setGain);
     }
 
     void SetTopWeak(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Top").GetComponent<NewBehaviourScript>().WeakFactor = g;
+        GameObject.Find("Top").GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(setGain);
     }
 
     void SetTopSpeed(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Top").GetComponent<MoveSpeed>().speed = g;
+        GameObject.Find("Top").GetComponent<MoveSpeed>().speed = float.Parse(setGain);
     }
 
     void SetTopRotate(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Top").GetComponent<MoveSpeed>().rotationSpeed = g;
+        GameObject.Find("Top").GetComponent<MoveSpeed>().rotationSpeed = float.Parse(setGain);
     }
     void SetTopPosx(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Top").GetComponent<NewBehaviourScript>().screenPos.x = g;
+        GameObject.Find("Top").GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(setGain);
     }
 
     void SetTopPosy(string setGain)
     {
-        float g = float.Parse(setGain);
-        GameObject.Find("Top").GetComponent<NewBehaviourScript>().screenPos.y = g;
+        GameObject.Find("Top").GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(setGain);
     }
 
     void SetTopShader(string setGain)
@@ -543,23 +525,12 @@ public class SetPreview : MonoBehaviour
         json3["script"] = Top.GetComponent<Renderer>().material.shader.name;
 
 
-        //创建队列
-        JsonData ia =new JsonData();
-        
-        
-        //队列添加对象
-        ia.Add(json3);
-        ia.Add(json);
-        ia.Add(json2);
-
-
-
         JsonData str = new JsonData()
         {
             
-            ["top"] = ia[0],
-            ["middle"] = ia[1],
-            ["back"] = ia[2]
+            ["top"] = json3,
+            ["middle"] = json,
+            ["back"] = json2
         };
 
         //转化Json
@@ -575,7 +546,6 @@ public class SetPreview : MonoBehaviour
 
     void CreateJsonFile(string jsonStr, string filepath)
     {
-        StringBuilder str = new StringBuilder();
         StreamWriter sw;
         FileInfo fi = new FileInfo(filepath);
         if (!fi.Exists)
