@@ -405,13 +405,13 @@ public class SetTexture : MonoBehaviour
         top["script"] = go1.GetComponent<Renderer>().material.shader.name;
 
 
-        var test = new JsonData
+        var data = new JsonData
         {
             ["top"] = top,
             ["middle"] = middle,
             ["back"] = back,
         };
-        string str = test.ToJson();
+        string str = data.ToJson();
         string json_str = ParseJsonData(str);
         CreateJsonFile(json_str, filepath + "/data.json");
     }

@@ -216,111 +216,111 @@ public class SetPreview : MonoBehaviour
         }
     }
 
-    void SetBackGain(string setGain)
+    void SetBackGain(string value)
     {
-        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().gain = float.Parse(setGain);
+        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().gain = float.Parse(value);
     }
 
-    void SetBackWeak(string setGain)
+    void SetBackWeak(string value)
     {
-        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(setGain);
+        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(value);
     }
 
-    void SetBackSpeed(string setGain)
+    void SetBackSpeed(string value)
     {
-        GameObject.Find("Bottom").GetComponent<MoveSpeed>().speed = float.Parse(setGain);
+        GameObject.Find("Bottom").GetComponent<MoveSpeed>().speed = float.Parse(value);
     }
 
-    void SetBackRotate(string setGain)
+    void SetBackRotate(string value)
     {
-        GameObject.Find("Bottom").GetComponent<MoveSpeed>().rotationSpeed = float.Parse(setGain);
+        GameObject.Find("Bottom").GetComponent<MoveSpeed>().rotationSpeed = float.Parse(value);
     }
-    void SetBackPosx(string setGain)
+    void SetBackPosx(string value)
     {
-        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(setGain);
-    }
-
-    void SetBackPosy(string setGain)
-    {
-        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(setGain);
+        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(value);
     }
 
-    void SetBackShader(string setGain)
+    void SetBackPosy(string value)
+    {
+        GameObject.Find("Bottom").GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(value);
+    }
+
+    void SetBackShader(string shaderName)
     {
 
 
-            GameObject.Find("Bottom").GetComponent<Renderer>().material.shader = Shader.Find("ScreenEffect/"+setGain);
+            GameObject.Find("Bottom").GetComponent<Renderer>().material.shader = Shader.Find("ScreenEffect/"+shaderName);
 
     }
 
-    void SetMiddleGain(string setGain)
+    void SetMiddleGain(string value)
     {
-        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().gain = float.Parse(setGain);
+        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().gain = float.Parse(value);
     }
 
-    void SetMiddleWeak(string setGain)
+    void SetMiddleWeak(string value)
     {
-        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(setGain);
+        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(value);
     }
 
-    void SetMiddleSpeed(string setGain)
+    void SetMiddleSpeed(string value)
     {
-        GameObject.Find("Middle").GetComponent<MoveSpeed>().speed = float.Parse(setGain);
+        GameObject.Find("Middle").GetComponent<MoveSpeed>().speed = float.Parse(value);
     }
 
-    void SetMiddleRotate(string setGain)
+    void SetMiddleRotate(string value)
     {
-        GameObject.Find("Middle").GetComponent<MoveSpeed>().rotationSpeed = float.Parse(setGain);
+        GameObject.Find("Middle").GetComponent<MoveSpeed>().rotationSpeed = float.Parse(value);
     }
-    void SetMiddlePosx(string setGain)
+    void SetMiddlePosx(string value)
     {
-        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(setGain);
-    }
-
-    void SetMiddlePosy(string setGain)
-    {
-        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(setGain);
+        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(value);
     }
 
-    void SetMiddleShader(string setGain)
+    void SetMiddlePosy(string value)
     {
-
-            GameObject.Find("Middle").GetComponent<Renderer>().material.shader = Shader.Find("ScreenEffect/" + setGain);
+        GameObject.Find("Middle").GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(value);
     }
 
-    void SetTopGain(string setGain)
-    {
-        GameObject.Find("Top").GetComponent<NewBehaviourScript>().gain = float.Parse(setGain);
-    }
-
-    void SetTopWeak(string setGain)
-    {
-        GameObject.Find("Top").GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(setGain);
-    }
-
-    void SetTopSpeed(string setGain)
-    {
-        GameObject.Find("Top").GetComponent<MoveSpeed>().speed = float.Parse(setGain);
-    }
-
-    void SetTopRotate(string setGain)
-    {
-        GameObject.Find("Top").GetComponent<MoveSpeed>().rotationSpeed = float.Parse(setGain);
-    }
-    void SetTopPosx(string setGain)
-    {
-        GameObject.Find("Top").GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(setGain);
-    }
-
-    void SetTopPosy(string setGain)
-    {
-        GameObject.Find("Top").GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(setGain);
-    }
-
-    void SetTopShader(string setGain)
+    void SetMiddleShader(string shaderName)
     {
 
-            GameObject.Find("Top").GetComponent<Renderer>().material.shader = Shader.Find("ScreenEffect/" + setGain);
+            GameObject.Find("Middle").GetComponent<Renderer>().material.shader = Shader.Find("ScreenEffect/" + shaderName);
+    }
+
+    void SetTopGain(string value)
+    {
+        GameObject.Find("Top").GetComponent<NewBehaviourScript>().gain = float.Parse(value);
+    }
+
+    void SetTopWeak(string value)
+    {
+        GameObject.Find("Top").GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(value);
+    }
+
+    void SetTopSpeed(string value)
+    {
+        GameObject.Find("Top").GetComponent<MoveSpeed>().speed = float.Parse(value);
+    }
+
+    void SetTopRotate(string value)
+    {
+        GameObject.Find("Top").GetComponent<MoveSpeed>().rotationSpeed = float.Parse(value);
+    }
+    void SetTopPosx(string value)
+    {
+        GameObject.Find("Top").GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(value);
+    }
+
+    void SetTopPosy(string value)
+    {
+        GameObject.Find("Top").GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(value);
+    }
+
+    void SetTopShader(string shaderName)
+    {
+
+            GameObject.Find("Top").GetComponent<Renderer>().material.shader = Shader.Find("ScreenEffect/" + shaderName);
 
     }
 
@@ -525,7 +525,7 @@ public class SetPreview : MonoBehaviour
         json3["script"] = Top.GetComponent<Renderer>().material.shader.name;
 
 
-        JsonData str = new JsonData()
+        JsonData data = new JsonData()
         {
             
             ["top"] = json3,
@@ -534,7 +534,7 @@ public class SetPreview : MonoBehaviour
         };
 
         //转化Json
-        string jsonStr = str.ToJson(); 
+        string jsonStr = data.ToJson(); 
         
         //写入Json
         string result = ParseJsonData(jsonStr);
