@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Text;
 using System.Text.RegularExpressions;
 using LitJson;
 using UnityEngine;

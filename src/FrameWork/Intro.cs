@@ -1,4 +1,3 @@
-using System.Xml.Schema;
 using UnityEngine;
 using DG.Tweening;
 
